@@ -81,6 +81,17 @@ namespace UnityEngine {
 			return components.OfType<T>().FirstOrDefault();
 		}
 
+		// Looks on this object first, then up its parents.
+		public T GetComponentInParent<T>() where T : Component {
+			for (Transform t = transform; t != null; t = t.parent) {
+				T c = t.gameObject.GetComponent<T>();
+				if (c != null) {
+					return c;
+				}
+			}
+			return null;
+		}
+
 		public T AddComponent<T>() where T : Component, new() {
 			T c = new T();
 			c.gameObject = this;
@@ -139,15 +150,8 @@ namespace UnityEngine {
 			return gameObject.GetComponent<T>();
 		}
 
-		// Looks on this object first, then up its parents.
 		public T GetComponentInParent<T>() where T : Component {
-			for (Transform t = transform; t != null; t = t.parent) {
-				T c = t.gameObject.GetComponent<T>();
-				if (c != null) {
-					return c;
-				}
-			}
-			return null;
+			return gameObject.GetComponentInParent<T>();
 		}
 
 		internal Component Copy(GameObject owner) {
