@@ -66,13 +66,14 @@ public static class Scenes {
 
 		// Weapons lie within reach, 1.6 from the player: ahead, and 30 and 60 degrees to each side.
 		WeaponBehaviour pistol = Weapon("Pistol", "Gun", Around(0), new Vector3(0.3f, 0.2f, 0.6f), 25, 0.2f, 100, 12);
-		pistol.knockbackForce = 30;
+		pistol.knockbackForce = 3;
 		WeaponBehaviour rifle = Weapon("Rifle", "Gun", Around(30), new Vector3(0.3f, 0.2f, 0.6f), 15, 0.1f, 100, 30);
 		rifle.isAutomatic = true;
 		WeaponBehaviour shotgun = Weapon("Shotgun", "Shotgun", Around(-30), new Vector3(0.3f, 0.2f, 0.6f), 0, 0.8f, 30, 6);
 		shotgun.pelletsPerBullet = 8;
 		shotgun.pelletSpreadAmount = 0.05f;
 		shotgun.pelletDamage = 10;
+		shotgun.knockbackForce = 0.5f;
 		shotgun.full_pump_sound = pumpSound;
 		shotgun.open_pump_sound = openPump;
 		shotgun.close_pump_sound = closePump;
@@ -130,7 +131,7 @@ public static class Scenes {
 		wb.clipSize = wb.currentClipSize = clipSize;
 		wb.reloadSpeed = 1.5f;
 		wb.recoilAmount = 0.1f;
-		wb.knockbackForce = 10;
+		wb.knockbackForce = 2;
 		wb.parts = new GameObject[] { Child("Body", go.transform, position), Child("Grip", go.transform, position), Child("Sight", go.transform, position) };
 		wb.WeaponPoint = Child("WeaponPoint", go.transform, position + new Vector3(0, size.y / 2, size.z / 2));
 		wb.shot = shot;
