@@ -25,8 +25,11 @@ public class EnemyTests : Playing {
 		Play("*30");
 		Assert.False(enemy.GetComponent<enemyMovement>().canSeePlayer);
 		Put(Player, -5, 3);
+		Put(enemy, 3, 12, 180);
+		Play("*5");
+		Assert.True(enemy.GetComponent<enemyMovement>().canSeePlayer);
 		Put(enemy, -5, 12, 180);
-		Play("*30");
+		Play("*5");
 		Assert.False(enemy.GetComponent<enemyMovement>().canSeePlayer);
 		Put(Player, 0, 0);
 		Put(enemy, 3, 4);
