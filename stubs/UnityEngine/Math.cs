@@ -156,7 +156,7 @@ namespace UnityEngine {
 		// The Euler angles of the axes right, up and forward; looking straight up or down, all the
 		// turn goes to y.
 		static Vector3 Angles(Vector3 r, Vector3 u, Vector3 f) {
-			float x = (float)Math.Asin(Mathf.Clamp(-f.y, -1, 1));
+			float x = (float)Math.Atan2(-f.y, Math.Sqrt(f.x * f.x + f.z * f.z));
 			if (Math.Abs(f.y) > 0.9999f) {
 				return new Vector3(x, (float)Math.Atan2(-r.z, r.x), 0) * Mathf.Rad2Deg;
 			}
