@@ -30,8 +30,10 @@ public class healthManager : MonoBehaviour {
 		checkIfDead ();
 		playerGUI ();
 		if (tookDamage) {
-			// tookDamage lasts one frame: the bar moves first, then the flag clears here.
+			// tookDamage lasts one frame: the bar moves first, then the flag and the damage summed
+			// since clear here.
 			tookDamage = false;
+			damageAmount = 0;
 		}
 		if (isPlayerDead==true) {
 			if(!gs.diedGUI.activeInHierarchy){
@@ -78,7 +80,7 @@ public class healthManager : MonoBehaviour {
 		if (Health > 0) {
 			Health -= damage;
 			tookDamage = true;
-			damageAmount =damage;
+			damageAmount +=damage;
 			if (transform.tag == "Player" && gethit != null) {
 				Destroy(Instantiate (gethit, transform.position, Quaternion.identity),gethit.GetComponent<AudioSource>().clip.length);	
 			}

@@ -164,6 +164,7 @@ public class GameTests : Playing {
 		Level();
 		healthManager hm = Player.GetComponent<healthManager>();
 		Put(Enemies()[0], -1, 4, 180);
+		Put(Enemies()[1], 1, 4, 180);
 		for (int i = 0; i < 60 && hm.Health == 100; i++) {
 			Play("");
 		}
@@ -171,7 +172,6 @@ public class GameTests : Playing {
 		Play("");
 		Assert.Contains("sound gethit", heard);
 		Assert.Equal(320 - 3 * (100 - health), Find("HealthBar").transform.position.x, 2);
-		Put(Enemies()[1], 1, 4, 180);
 		for (int i = 0; i < 900 && !hm.isPlayerDead; i++) {
 			Play("");
 		}
