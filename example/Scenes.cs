@@ -77,7 +77,7 @@ public static class Scenes {
 		shotgun.full_pump_sound = pumpSound;
 		shotgun.open_pump_sound = openPump;
 		shotgun.close_pump_sound = closePump;
-		Weapon("Knife", "Knife", Around(60), new Vector3(0.2f, 0.2f, 0.5f), 50, 0.5f, 2, 0);
+		Weapon("Knife", "Knife", Around(60), new Vector3(0.2f, 0.2f, 0.5f), 50, 0.5f, 2, 0).shot = Sound("stab", 0.3f);
 		WeaponBehaviour grenade = Weapon("Grenade", "Grenade", Around(-60), new Vector3(0.2f, 0.2f, 0.2f), 100, 0, 0, 0);
 		grenade.timetolive = 3;
 		grenade.radius = 10;
