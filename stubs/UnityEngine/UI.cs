@@ -72,7 +72,6 @@ namespace UnityEngine {
 		}
 	}
 
-	[AttributeUsage(AttributeTargets.Field)]
 	public class HideInInspector : Attribute {
 	}
 
