@@ -127,7 +127,7 @@ public class GameTests : Playing {
 		Assert.StartsWith("Weapon: none", Hud);
 		Play("Mouse Y=-45");
 		Assert.True(Shown("WeaponLabel"));
-		Assert.Equal("Pistol\nAmmo: 12", Find("WeaponLabel").GetComponent<UnityEngine.UI.Text>().text);
+		Assert.Equal("Pistol\nAmmo: 12", TextOf("WeaponLabel"));
 		Play("Mouse Y=45");
 		Assert.False(Shown("WeaponLabel"));
 		Play("Mouse Y=-45", "Use");

@@ -55,8 +55,12 @@ public abstract class Playing {
 		return go;
 	}
 
+	protected string TextOf(string name) {
+		return Find(name).GetComponent<Text>().text;
+	}
+
 	protected string Hud {
-		get { return Find("HUD").GetComponent<Text>().text; }
+		get { return TextOf("HUD"); }
 	}
 
 	protected bool Shown(string name) {

@@ -35,16 +35,10 @@ namespace UnityEngine {
 				b.Send("Start");
 			}
 			Physics.Step();
-			foreach (MonoBehaviour b in running().Where(b => b.started)) {
-				b.Send("Update");
-			}
-			foreach (MonoBehaviour b in running().Where(b => b.started)) {
-				b.Send("LateUpdate");
-			}
+			send("Update");
+			send("LateUpdate");
 			GUI.labels.Clear();
-			foreach (MonoBehaviour b in running().Where(b => b.started)) {
-				b.Send("OnGUI");
-			}
+			send("OnGUI");
 			foreach (var due in destroys.Where(d => d.at <= Time.time).ToList()) {
 				destroys.Remove(due);
 				due.obj.transform.parentTransform?.children.Remove(due.obj.transform);
@@ -63,6 +57,12 @@ namespace UnityEngine {
 				foreach (MonoBehaviour b in go.components.OfType<MonoBehaviour>()) {
 					b.Send("Awake");
 				}
+			}
+		}
+
+		static void send(string message) {
+			foreach (MonoBehaviour b in running().Where(b => b.started)) {
+				b.Send(message);
 			}
 		}
 
