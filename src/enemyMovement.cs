@@ -44,11 +44,10 @@ public class enemyMovement : MonoBehaviour {
 	void lookAtPlayer() {
 		
 		if (canSeePlayer==true){
-			// Aims one unit above the stored position; playerPosition is only refreshed on a
-			// sighting, so while sight holds the offset keeps adding up each frame.
-			playerPosition = new Vector3(playerPosition.x, playerPosition.y + 1, playerPosition.z);
+			// Aims one unit above the position stored at the last sighting.
+			Vector3 aimPoint = new Vector3(playerPosition.x, playerPosition.y + 1, playerPosition.z);
 			
-			Quaternion rotation = Quaternion.LookRotation(playerPosition - transform.position);
+			Quaternion rotation = Quaternion.LookRotation(aimPoint - transform.position);
 			transform.rotation = Quaternion.Slerp(transform.rotation, rotation, Time.deltaTime * LookAtSpeed);
 		}
 	}
@@ -57,8 +56,9 @@ public class enemyMovement : MonoBehaviour {
 	}
 		
 	void checkLos () {
-		// Every collider within EnemySightRange is checked, and the last one that lets the raycast
-		// run decides canSeePlayer.
+		// The player counts as unseen until a raycast within EnemySightRange finds him; every
+		// collider in range is checked, and the last one that lets the raycast run decides.
+		canSeePlayer = false;
 		Collider[] inRangeObjects = Physics.OverlapSphere(transform.position, EnemySightRange);
 
 		foreach (Collider col in inRangeObjects) {

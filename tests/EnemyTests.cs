@@ -28,6 +28,11 @@ public class EnemyTests : Playing {
 		Put(enemy, 3, 12, 180);
 		Play("*5");
 		Assert.True(enemy.GetComponent<enemyMovement>().canSeePlayer);
+		// Behind it, out of its view, the player is lost again.
+		Put(Player, 3, 20);
+		Play("*5");
+		Assert.False(enemy.GetComponent<enemyMovement>().canSeePlayer);
+		Put(Player, -5, 3);
 		Put(enemy, -5, 12, 180);
 		Play("*5");
 		Assert.False(enemy.GetComponent<enemyMovement>().canSeePlayer);
