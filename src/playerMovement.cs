@@ -122,10 +122,12 @@ public class playerMovement : MonoBehaviour{
             Camera.main.fieldOfView = Mathf.Lerp(Camera.main.fieldOfView, fov, Time.deltaTime * fovTimeMultiplier);
         }//End if
 
-        // Vertical velocity only builds up while airborne and is never reset on landing; with
-        // gravity -9.81 it falls by about 0.16 per frame at 60 fps.
+        // Vertical velocity builds up while airborne, by about -0.16 per frame at 60 fps; on the
+        // ground it starts again from rest, with one frame's gravity to keep the feet down.
         if (!cc.isGrounded) {
             verticalVelocity += Physics.gravity.y * Time.deltaTime;
+        }else {
+            verticalVelocity = Physics.gravity.y * Time.deltaTime;
         }//End if
 
         if (cc.isGrounded){

@@ -118,6 +118,10 @@ public class GameTests : Playing {
 		Put(Player, -5, 3);
 		Play("Vertical=1*120");
 		Assert.InRange(Player.transform.position.z, 5f, 5.25f);
+		// Off a ledge after the landing, the fall starts from rest.
+		Put(Player, 10, 0, 90);
+		Play("Vertical=1*10");
+		Assert.InRange(Player.transform.position.y, -0.1f, -0.001f);
 	}
 
 	[Fact]
