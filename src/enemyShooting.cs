@@ -147,7 +147,7 @@ public class enemyShooting : MonoBehaviour {
 							HitGO.GetComponentInParent<healthManager> ().takeDamage (wb.pelletDamage);
 						}
 						if (HitGO.GetComponent<Rigidbody> () != null) {
-							HitGO.GetComponent<Rigidbody>().AddRelativeForce ((transform.rotation * Vector3.forward) * wb.knockbackForce, ForceMode.Impulse);
+							HitGO.GetComponent<Rigidbody>().AddForce ((transform.rotation * Vector3.forward) * wb.knockbackForce, ForceMode.Impulse);
 						}
 						weaponFX (hitPoint, pelletHitInfo);
 						
@@ -183,7 +183,7 @@ public class enemyShooting : MonoBehaviour {
 					}
 					
 					if (HitGO.GetComponent<Rigidbody> () != null) {
-						HitGO.GetComponent<Rigidbody>().AddRelativeForce ((transform.rotation * Vector3.forward) * wb.knockbackForce, ForceMode.Impulse);
+						HitGO.GetComponent<Rigidbody>().AddForce ((transform.rotation * Vector3.forward) * wb.knockbackForce, ForceMode.Impulse);
 					}
 					weaponFX (hitPoint, hitInfo);
 				} else {

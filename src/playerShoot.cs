@@ -208,7 +208,7 @@ public class playerShoot : MonoBehaviour{
                 }//End if
 
                 if(hitGameObject.GetComponent<Rigidbody>() != null) {
-                    hitGameObject.GetComponent<Rigidbody>().AddRelativeForce(transform.rotation * Vector3.forward * wb.knockbackForce, ForceMode.Impulse);
+                    hitGameObject.GetComponent<Rigidbody>().AddForce(transform.rotation * Vector3.forward * wb.knockbackForce, ForceMode.Impulse);
                 }//End if
 
 
@@ -279,7 +279,7 @@ public class playerShoot : MonoBehaviour{
                         }//End if
 
                         if (hitGameObject.GetComponent<Rigidbody>() != null) {
-                            hitGameObject.GetComponent<Rigidbody>().AddRelativeForce(transform.rotation * Vector3.forward * wb.knockbackForce, ForceMode.Impulse);
+                            hitGameObject.GetComponent<Rigidbody>().AddForce(transform.rotation * Vector3.forward * wb.knockbackForce, ForceMode.Impulse);
                         }//End if
 
                         weaponFX(hitPoint, infoHit);
@@ -319,7 +319,7 @@ public class playerShoot : MonoBehaviour{
                     }//End if
 
                     if (hitGameObject.GetComponent<Rigidbody>() != null) {
-                        hitGameObject.GetComponent<Rigidbody>().AddRelativeForce(transform.rotation * Vector3.forward * wb.knockbackForce, ForceMode.Impulse);
+                        hitGameObject.GetComponent<Rigidbody>().AddForce(transform.rotation * Vector3.forward * wb.knockbackForce, ForceMode.Impulse);
                     }//End if
 
 

@@ -21,7 +21,11 @@ public class WeaponTests : Playing {
 		Assert.True(Made("MuzzleFlash(Clone)") && Made("BulletHole(Clone)") && Made("SmokePuff(Clone)") && Made("GunShot(Clone)"));
 		Play("Fire1,Fire2*30");
 		Assert.Contains("Ammo: 11", Hud);
-		Assert.True(enemy.transform.position.z > 5);
+		float z = enemy.transform.position.z;
+		Assert.True(z > 5);
+		// Turned to face the player now, it is still pushed away from him.
+		Play("Fire2", "Fire1,Fire2", "Fire2");
+		Assert.True(enemy.transform.position.z > z);
 	}
 
 	[Fact]

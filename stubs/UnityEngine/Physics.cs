@@ -49,6 +49,10 @@ namespace UnityEngine {
 		public Vector3 velocity;
 		Collider ground;
 
+		public void AddForce(Vector3 force, ForceMode mode) {
+			velocity += force;
+		}
+
 		public void AddRelativeForce(Vector3 force, ForceMode mode) {
 			velocity += transform.rotation * force;
 		}
