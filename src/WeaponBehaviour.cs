@@ -103,17 +103,15 @@ public class WeaponBehaviour : MonoBehaviour {
 				this.transform.GetComponent<Collider> ().enabled = false ;
 				Collider[] col = Physics.OverlapSphere (this.transform.position, radius);
 				var susieig = false ;
+				// The sound and effect are spawned once for the blast.
+				if (shot != null){
+					Destroy (Instantiate (shot, this.transform.position, Quaternion.identity), shot.GetComponent<AudioSource>().clip.length);
+				
+				}
+				if (ExplosionEffect != null) {
+					Destroy (Instantiate (ExplosionEffect, transform.position, Quaternion.identity),1.0f);
+				}
 				foreach (Collider c in col) {
-					// The sound and effect are spawned once per collider in range, so a crowded
-					// blast plays several copies; with no colliders found, neither plays.
-					if (shot != null){
-						Destroy (Instantiate (shot, this.transform.position, Quaternion.identity), shot.GetComponent<AudioSource>().clip.length);
-					
-					}
-					if (ExplosionEffect != null) {
-						Destroy (Instantiate (ExplosionEffect, transform.position, Quaternion.identity),1.0f);
-					}
-
 					if (c.tag == "Gun" || c.tag == "Knife" || c.tag == "Grenade" || c.tag == "Prop") { //physics SHIT
 						if (c.GetComponent<Rigidbody> () != null) {
 							c.GetComponent<Rigidbody> ().AddExplosionForce (expForce, transform.position, radius);
@@ -151,9 +149,9 @@ public class WeaponBehaviour : MonoBehaviour {
 								c.GetComponent<Rigidbody>().AddExplosionForce (expForce, transform.position, radius);
 							}
 							// When the linecast hits something, damage applies only if the first
-							// thing hit shares the target's name, so a shield or wall in between
-							// blocks all damage while the push still applies.
-							if (rhc.transform.name == c.name) {
+							// thing hit is the target itself, so a shield, wall or other body in
+							// between blocks all damage while the push still applies.
+							if (rhc.transform == c.transform) {
 								float dist = (transform.position - c.transform.position).magnitude ;
 								float newdist = 1 - (dist / radius) ;
 								float damageCalc = damage * newdist ;
