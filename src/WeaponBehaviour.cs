@@ -169,6 +169,11 @@ public class WeaponBehaviour : MonoBehaviour {
 						}
 					}
 				}
+				// One that goes off in hand leaves the hands empty.
+				if (isequipped) {
+					isequipped = false ;
+					ps.weaponInHand = false ;
+				}
 				// The object is destroyed after a single pass, so each thrown item explodes
 				// exactly once.
 				Destroy (this.gameObject);

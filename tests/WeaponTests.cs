@@ -117,6 +117,14 @@ public class WeaponTests : Playing {
 		Play("*10");
 		Assert.False(Made("Grenade"));
 		Assert.Contains("sound explosion", heard);
+		// Held past its fuse, it goes off in hand and leaves the hands free.
+		Game.Begin();
+		Level();
+		Take(-60);
+		Play("Fire1*200", "");
+		Put(Find("Pistol"), 0, 1.6f);
+		Take(0);
+		Assert.StartsWith("Weapon: Pistol", Hud);
 	}
 
 	[Fact]
