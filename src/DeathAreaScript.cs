@@ -8,7 +8,10 @@ public class DeathAreaScript : MonoBehaviour {
 
 	void OnCollisionEnter(Collision col){
 		if (col.gameObject.tag == "Player") {
+			// Back to the menu with the cursor freed, as Escape does.
 			Application.LoadLevel ("MainMenu");
+			Cursor.visible = true;
+			Cursor.lockState = CursorLockMode.None;
 		} 
 		Debug.Log ("TAALLA");
 		Debug.Log (col.transform.tag);

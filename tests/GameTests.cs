@@ -201,5 +201,6 @@ public class GameTests : Playing {
 		Assert.DoesNotContain("scene MainMenu", heard);
 		Play("Mouse X=90", "Vertical=1*300");
 		Assert.Contains("scene MainMenu", heard);
+		Assert.True(Cursor.visible);
 	}
 }
