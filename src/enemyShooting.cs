@@ -234,10 +234,9 @@ public class enemyShooting : MonoBehaviour {
 					Destroy(Instantiate (wb.BulletHole, hitPoint + hitInfo.normal * 0.0005f, Quaternion.LookRotation(hitInfo.normal)),10);
 				}
 				else{
-					GameObject tempi;
-					tempi = (GameObject)Instantiate (wb.BulletHole, hitPoint + hitInfo.normal * 0.0005f, Quaternion.LookRotation(hitInfo.normal));
-					tempi.transform.parent = hitInfo.transform;
-					Destroy(tempi,10);
+					GameObject bulletHole = Instantiate (wb.BulletHole, hitPoint + hitInfo.normal * 0.0005f, Quaternion.LookRotation(hitInfo.normal));
+					bulletHole.transform.parent = hitInfo.transform;
+					Destroy(bulletHole,10);
 				}
 			}
 			if (wb.SmokePuff != null) {

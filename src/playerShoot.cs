@@ -113,7 +113,7 @@ public class playerShoot : MonoBehaviour{
                 if (wb.tag != "Shotgun"){
 
                     if (wb.weapon_reload_sound != null) {
-                        GameObject instance = (GameObject)Instantiate(wb.weapon_reload_sound, transform.position, Quaternion.identity);
+                        GameObject instance = Instantiate(wb.weapon_reload_sound, transform.position, Quaternion.identity);
                         instance.transform.SetParent(this.transform);
                         Destroy(instance, wb.reloadSpeed);
                     }//End if
@@ -371,9 +371,9 @@ public class playerShoot : MonoBehaviour{
                     // surface.
                     Destroy(Instantiate(wb.BulletHole, hitPoint + hitInfo.normal*0.0005f, Quaternion.LookRotation(hitInfo.normal)), 10f);
                 }else {
-                    GameObject temp = (GameObject)Instantiate(wb.BulletHole, hitPoint + hitInfo.normal * 0.0005f, Quaternion.LookRotation(hitInfo.normal));
-                    temp.transform.parent = hitInfo.transform;
-                    Destroy(temp, 10f);
+                    GameObject bulletHole = Instantiate(wb.BulletHole, hitPoint + hitInfo.normal * 0.0005f, Quaternion.LookRotation(hitInfo.normal));
+                    bulletHole.transform.parent = hitInfo.transform;
+                    Destroy(bulletHole, 10f);
                 }//End if
 
             }//End if
