@@ -102,7 +102,7 @@ public class WeaponBehaviour : MonoBehaviour {
 				// linecasts from returning the grenade itself.
 				this.transform.GetComponent<Collider> ().enabled = false ;
 				Collider[] col = Physics.OverlapSphere (this.transform.position, radius);
-				var susieig = false ;
+				var playerHit = false ;
 				// The sound and effect are spawned once for the blast.
 				if (shot != null){
 					Destroy (Instantiate (shot, this.transform.position, Quaternion.identity), shot.GetComponent<AudioSource>().clip.length);
@@ -118,11 +118,11 @@ public class WeaponBehaviour : MonoBehaviour {
 						}
 					}
 
-					// The player can own several colliders; susieig lets only the first one found
+					// The player can own several colliders; playerHit lets only the first one found
 					// take damage, so the player is hit at most once per blast.
-					if (c.tag == "Enemy" || (c.tag == "Player" && susieig != true)) { //DAMAGE
+					if (c.tag == "Enemy" || (c.tag == "Player" && playerHit != true)) { //DAMAGE
 						if(c.tag == "Player") {
-							susieig = true ;
+							playerHit = true ;
 						}
 						RaycastHit rhc ;
 						// An unobstructed linecast means a clear line to the target's pivot, so
@@ -131,13 +131,12 @@ public class WeaponBehaviour : MonoBehaviour {
 							if (c.GetComponent<Rigidbody>() != null) {
 								c.GetComponent<Rigidbody>().AddExplosionForce (expForce, transform.position, radius);
 							}
-							Vector3 vec3 = transform.position - c.transform.position ;
-							var distance = vec3.magnitude ;
+							var distance = (transform.position - c.transform.position).magnitude ;
 							// Damage falls off linearly with distance: with radius 10 and distance
 							// 4, the factor is 1 - 4/10 = 0.6, so damage 100 deals 60. Targets
 							// past the radius would go negative, hence the clamp to zero.
-							var newDistance = 1 - (distance / radius) ;
-							var newdamage = damage * newDistance ;
+							var falloff = 1 - (distance / radius) ;
+							var newdamage = damage * falloff ;
 							if (newdamage < 0) {
 								newdamage = 0 ;
 							}
@@ -153,8 +152,8 @@ public class WeaponBehaviour : MonoBehaviour {
 							// between blocks all damage while the push still applies.
 							if (rhc.transform == c.transform) {
 								float dist = (transform.position - c.transform.position).magnitude ;
-								float newdist = 1 - (dist / radius) ;
-								float damageCalc = damage * newdist ;
+								float falloff = 1 - (dist / radius) ;
+								float damageCalc = damage * falloff ;
 								if (damageCalc < 0) {
 									damageCalc = 0 ;
 								}
