@@ -226,19 +226,19 @@ public class playerShoot : MonoBehaviour{
     /// Handles shooting of a weapons
     /// </summary>
     void Shoot() {
-        bool semiAutomatic;
+        bool fireRequested;
 
         if (wb.isAutomatic) {
             // For automatic weapons a held button fires each cooldown; otherwise only a new press
-            // fires. Despite its name, the flag means "fire requested".
-            semiAutomatic = Input.GetButton("Fire1");
+            // fires.
+            fireRequested = Input.GetButton("Fire1");
         }else {
-            semiAutomatic = Input.GetButtonDown("Fire1");
+            fireRequested = Input.GetButtonDown("Fire1");
         }//End if
 
         // Trying to fire an empty gun plays the empty sound and turns off automatic fire, so
         // holding the button clicks only once per press.
-        if (semiAutomatic && wb.currentClipSize == 0 && reloading == false && cdRemaining <= 0) {
+        if (fireRequested && wb.currentClipSize == 0 && reloading == false && cdRemaining <= 0) {
             cdRemaining = wb.cooldown;
             if (wb.isAutomatic) {
                 wb.isAutomatic = false;
@@ -246,7 +246,7 @@ public class playerShoot : MonoBehaviour{
             Destroy(Instantiate(wb.Empty_magazine, transform.position, Quaternion.identity), wb.Empty_magazine.GetComponent<AudioSource>().clip.length);
         }//End if
 
-        if (semiAutomatic && cdRemaining <= 0 && wb.currentClipSize != 0 && reloading == false) {
+        if (fireRequested && cdRemaining <= 0 && wb.currentClipSize != 0 && reloading == false) {
             cdRemaining = wb.cooldown;
 
             wb.currentClipSize -= 1;
